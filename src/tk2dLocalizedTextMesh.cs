@@ -1,0 +1,6 @@
+using tk2dRuntime.TileMap;
+using UnityEngine;
+
+public class tk2dLocalizedTextMesh : tk2dTextMesh
+{
+}
