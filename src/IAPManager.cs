@@ -24,7 +24,7 @@ public class IAPManager : MonoBehaviour
 
         _manager = new AppPurchaseManager();
 
-        PurchaseManager = new AndroidAppPurchase();
+        PurchaseManager = new NewAndroidAppPurchase(_manager);
 
 	    PurchaseManager.Initialize(new[]
 	    {

@@ -6,7 +6,7 @@ using AssemblyCSharp;
 /// A finger touching the joystick graphic is latched and the joystick's offset from its center
 /// is reported in position.
 /// </summary>
-public class Joystick2 : MonoBehaviour
+public class Joystick : MonoBehaviour
 {	
     /// <summary>
     /// Filled on first Update and refilled after Disable clears enumeratedJoysticks, so every

@@ -40,7 +40,7 @@ public class LoseDialogWindow : DialogWindow
                 // Total experience after this run's payout.
                 int expProfit = experienceProfitEnemy +
                           HeroInformation.Hero.Experience;
-                    int nextLevelExperience = HeroInformation.Hero.ExperienceToNextLevel();
+                    int nextLevelExperience = HeroInformation.Hero.ExperienceToLevel(HeroInformation.Hero.Level + 1);
                     // Reaching the threshold gains exactly one level and keeps the surplus; e.g.
                     // threshold 100, total 130 gives Experience 30.
                     if (nextLevelExperience - expProfit <= 0)

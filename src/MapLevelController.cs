@@ -231,12 +231,16 @@ public class MapLevelController : MonoBehaviour {
 
         if (HeroInformation.Hero.TempInformation.IsLose)
         {
-            TapjoyPlugin.getFullScreenAdSucceeded += delegate
+            // The handler removes itself, so the ad shows once for each lost battle.
+            Action showAd = null;
+            showAd = delegate
             {
+                TapjoyPlugin.getFullScreenAdSucceeded -= showAd;
                 Debug.Log("Fulscreen ad get");
                 TapjoyPlugin.ShowFullScreenAd ();
                 HeroInformation.Hero.TempInformation.IsLose = false;
             };
+            TapjoyPlugin.getFullScreenAdSucceeded += showAd;
             TapjoyPlugin.GetFullScreenAd ();
         }
 

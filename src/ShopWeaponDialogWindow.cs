@@ -26,14 +26,17 @@ public class ShopWeaponDialogWindow : DialogWindow
 
 	private string selectedTab = "Weapons";
 
+	private System.Action fight;
+
 	public void Show (int id)
 	{
 		levelId = id;
 		if (levelId >= 0)
 		{
 			FightButton.gameObject.SetActive (true);
-			// Each call adds another handler, so a dialog shown twice starts the level load twice.
-			FightButton.OnClick += () =>
+			// Each call replaces the previous call's handler, so one press loads the level once.
+			FightButton.OnClick -= fight;
+			fight = () =>
 			{
 				HeroInformation.Hero.SaveInformation ();
 				if (SharedObjects.Objects != null)
@@ -44,6 +47,7 @@ public class ShopWeaponDialogWindow : DialogWindow
 				// Scene names follow "Level" plus the id, so id 3 loads "Level3".
 				Application.LoadLevel ("Level" + levelId.ToString ());
 			};
+			FightButton.OnClick += fight;
 		}
 		else
 		{
@@ -59,11 +63,13 @@ public class ShopWeaponDialogWindow : DialogWindow
 		if (levelId >= 0)
 		{
 			FightButton.gameObject.SetActive (true);
-			FightButton.OnClick += () =>
+			FightButton.OnClick -= fight;
+			fight = () =>
 			{
 				// Unlike Show(int), this does not save the hero before loading.
 				Application.LoadLevel ("Level" + levelId.ToString ());
 			};
+			FightButton.OnClick += fight;
 		}
 		else
 		{

@@ -120,7 +120,7 @@ public class WinDialogWindow : DialogWindow
         HeroInformation.Hero.LocationLevel++;
         var experience = experienceProfitLevel + experienceProfitEnemy + HeroInformation.Hero.Experience;
 
-        var toNextLevel = HeroInformation.Hero.ExperienceToNextLevel();
+        var toNextLevel = HeroInformation.Hero.ExperienceToLevel(HeroInformation.Hero.Level + 1);
 
         if (toNextLevel - experience <= 0)
         {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using AssemblyCSharp;
@@ -52,20 +53,26 @@ namespace AssemblyCSharp
         {
             if ((forcedAuth && !IsInitialized) || (!IsInitialized && !IsUserRejected))
             {
-                // Handlers are added on every sign-in attempt and never removed, so earlier
-                // callbacks run again on later successes.
-                GoogleGamesManager.OnSignInSucceeded += () =>
+                // Either outcome removes both of this attempt's handlers, so each runs once.
+                Action succeeded = null, failed = null;
+                succeeded = () =>
 				{
+					GoogleGamesManager.OnSignInSucceeded -= succeeded;
+					GoogleGamesManager.OnSignInFailed -= failed;
 					onAuth ();
 					IsUserRejected = false;
 
 					UnlockAchievement ();
 				};
 
-                GoogleGamesManager.OnSignInFailed += () =>
+                failed = () =>
 				{
+					GoogleGamesManager.OnSignInSucceeded -= succeeded;
+					GoogleGamesManager.OnSignInFailed -= failed;
 					IsUserRejected = true;
 				};
+                GoogleGamesManager.OnSignInSucceeded += succeeded;
+                GoogleGamesManager.OnSignInFailed += failed;
 
                 GoogleGamesBinding.DoSignIn ();
             }
@@ -81,9 +88,11 @@ namespace AssemblyCSharp
         /// </summary>
         private static void UnlockAchievement ()
         {
-            GoogleGamesManager.OnAchievementsLoaded +=
+            Action<bool, List<GoogleAchievement>> loaded = null;
+            loaded =
 				(arg1, arg2) =>
 				{
+					GoogleGamesManager.OnAchievementsLoaded -= loaded;
 					foreach (var achievement in SocialAchievement.Achievements) {
 					GoogleAchievement info =
 					arg2.FirstOrDefault (a => a.GetAchievementId () == achievement.Id);
@@ -103,6 +112,7 @@ namespace AssemblyCSharp
 					}
 					}
 				};
+            GoogleGamesManager.OnAchievementsLoaded += loaded;
 
             GoogleGamesBinding.DoLoadAchievements ();
         }
@@ -113,7 +123,7 @@ namespace AssemblyCSharp
 				() => GoogleGamesBinding.DoSubmitScore (leaderboard, score));         
         }
 
-        public static void IncrementAchievementProgress (string achievement, int progress, bool forcedAuth)
+        public static void IncrementAchievementProgress (string achievement, int progress, bool forcedAuth = false)
         {
             var current = SocialAchievement.Achievements.FirstOrDefault (a => a.Id == achievement);
             // Finished achievements are skipped, so no more local progress is added or reported
