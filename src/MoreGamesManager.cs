@@ -8,6 +8,7 @@ public class MoreGamesManager : MonoBehaviour {
     public tk2dUIItem CloseButton;
     public List<GameItem> GameItems;
     public tk2dUIItem OpenButton;
+    public string GamesListUrl = "http://203.0.113.10/projects/moregames/android.json";
 
     // Use this for initialization
     void Start()
@@ -33,7 +34,7 @@ public class MoreGamesManager : MonoBehaviour {
     void LoadItems()
     {
         if(GameItems == null)
-        StartCoroutine(StartLoad("http://203.0.113.10/projects/moregames/android.json"));
+        StartCoroutine(StartLoad(GamesListUrl));
         else
             GenerateContent();
     }

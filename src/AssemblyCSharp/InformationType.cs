@@ -1,0 +1,13 @@
+namespace AssemblyCSharp
+{
+    /// <summary>
+    /// The kind of a shop item.
+    /// </summary>
+    public enum InformationType
+    {
+        Weapon,
+        Shield,
+        Potion,
+        Trasures
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The kind of message the status bar shows.
+/// </summary>
+public enum BarStatus
+{
+	Error
+}
