@@ -515,7 +515,7 @@ namespace UnityEngine
                 foreach (var field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     bool copied = field.IsPublic || engineOwn || field.IsDefined(typeof(SerializeField), false);
-                    if (!copied || field.IsInitOnly || field.IsNotSerialized || typeof(Delegate).IsAssignableFrom(field.FieldType))
+                    if (!copied || field.IsInitOnly || field.IsDefined(typeof(NonSerializedAttribute), false) || typeof(Delegate).IsAssignableFrom(field.FieldType))
                     {
                         continue;
                     }
