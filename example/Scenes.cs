@@ -303,19 +303,8 @@ namespace Example
             menuButton.cam = uiCamera;
 
             var hero = new GameObject("Hero");
-            hero.tag = "Player";
-            hero.AddComponent<CharacterController>().center = new Vector3(0, 1, 0);
-            hero.AddComponent<Animator>();
-            var heroHealth = hero.AddComponent<HealthScript>();
+            var heroHealth = Fighter(hero, "Player", "Enemy", 5, healthBar, blood, null, burn);
             heroHealth.IsPlayer = true;
-            heroHealth.HealthBarPref = healthBar;
-            heroHealth.BloodFX = blood;
-            heroHealth.BurnFX = burn;
-            hero.AddComponent<AttackScript>().EnemyTag = "Enemy";
-            var reach = hero.AddComponent<BoxCollider>();
-            reach.isTrigger = true;
-            reach.center = new Vector3(0, 1, 0);
-            reach.size = new Vector3(5, 2, 5);
             var person = hero.AddComponent<PersonController>();
             person.Joystick = joystick;
             person.AttackButton = menuButton;
@@ -389,22 +378,29 @@ namespace Example
             Button("InGameShopButton", ui, -560, 300).gameObject.AddComponent<ShowInGameShopScript>();
         }
 
-        private static GameObject Enemy(string name, float speed, GameObject healthBar, GameObject blood, GameObject dead, GameObject burn, GameObject stun)
+        /// <summary>What the hero and the enemies share: a body, an animator, health and a reach that strikes the other side.</summary>
+        private static HealthScript Fighter(GameObject go, string tag, string enemyTag, float reach, GameObject healthBar, GameObject blood, GameObject dead, GameObject burn)
         {
-            var enemy = Engine.Prefab(name);
-            enemy.tag = "Enemy";
-            enemy.AddComponent<CharacterController>().center = new Vector3(0, 1, 0);
-            enemy.AddComponent<Animator>();
-            var health = enemy.AddComponent<HealthScript>();
+            go.tag = tag;
+            go.AddComponent<CharacterController>().center = new Vector3(0, 1, 0);
+            go.AddComponent<Animator>();
+            var health = go.AddComponent<HealthScript>();
             health.HealthBarPref = healthBar;
             health.BloodFX = blood;
             health.DeadFX = dead;
             health.BurnFX = burn;
-            enemy.AddComponent<AttackScript>().EnemyTag = "Player";
-            var reach = enemy.AddComponent<BoxCollider>();
-            reach.isTrigger = true;
-            reach.center = new Vector3(0, 1, 0);
-            reach.size = new Vector3(4, 2, 4);
+            go.AddComponent<AttackScript>().EnemyTag = enemyTag;
+            var trigger = go.AddComponent<BoxCollider>();
+            trigger.isTrigger = true;
+            trigger.center = new Vector3(0, 1, 0);
+            trigger.size = new Vector3(reach, 2, reach);
+            return health;
+        }
+
+        private static GameObject Enemy(string name, float speed, GameObject healthBar, GameObject blood, GameObject dead, GameObject burn, GameObject stun)
+        {
+            var enemy = Engine.Prefab(name);
+            Fighter(enemy, "Enemy", "Player", 4, healthBar, blood, dead, burn);
             var script = enemy.AddComponent<EnemyScript>();
             script.Speed = speed;
             script.StunEffect = stun;
