@@ -34,6 +34,8 @@ public class CountdownScript : MonoBehaviour
 			// With the countdown pushed to 999, the check above fails on the next frame, so the
 			// dialog is not shown twice.
 			controller.LevelCountDown = 999f;
+			// The seconds of 999 are taken as shown, so the next frame keeps "0:00" on screen.
+			second = TimeSpan.FromSeconds(controller.LevelCountDown).Seconds;
 			text.text = "0:00";
 			text.Commit();
 		}

@@ -87,6 +87,7 @@ namespace Tests
             person.LevelCountDown = 0.5f;
             Commands.Wait(0.6f);
             Assert.True(Game.Shows("ReviveTitle", "Revive the hero?"));
+            Assert.True(Game.Shows("Countdown", "0:00"));
             Assert.Equal(0, Time.timeScale);
         }
 
