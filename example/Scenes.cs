@@ -314,7 +314,7 @@ namespace Example
             camera.tag = "MainCamera";
             camera.transform.position = new Vector3(0, 12, -10);
             camera.transform.rotation = Quaternion.Euler(45, 0, 0);
-            camera.AddComponent<Camera>().orthographic = false;
+            camera.AddComponent<Camera>();
             var moving = camera.AddComponent<MovingCamera>();
             moving.target = hero.transform;
             moving.distance = 10;

@@ -16,15 +16,13 @@ namespace UnityEngine
     /// <summary>A camera whose units are screen pixels, looking along its forward.</summary>
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
-
         /// <summary>The first enabled camera tagged MainCamera.</summary>
-        public static Camera main
+        public static Camera mainCamera
         {
             get { return Engine.FindComponents(typeof(Camera)).Cast<Camera>().FirstOrDefault(c => c.enabled && c.tag == "MainCamera"); }
         }
 
-        public static Camera mainCamera { get { return main; } }
+        /// <summary>The first enabled camera tagged MainCamera.</summary>
 
         public Ray ScreenPointToRay(Vector3 position)
         {
@@ -109,12 +107,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public float GetFloat(string name) { return Get<float>(name); }
         public void SetLayerWeight(int layer, float weight) { layerWeights[layer] = weight; }
-
-        public float GetLayerWeight(int layer)
-        {
-            float weight;
-            return layerWeights.TryGetValue(layer, out weight) ? weight : (layer == 0 ? 1f : 0f);
-        }
     }
 
     public class AudioClip : Object
@@ -194,19 +186,12 @@ namespace UnityEngine
         private static void Set(string key, object value) { Values[key] = JsonSerializer.SerializeToElement(value); }
 
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value); }
 
         public static int GetInt(string key, int defaultValue = 0)
         {
             JsonElement e;
             return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.Number ? (int)e.GetDouble() : defaultValue;
-        }
-
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            JsonElement e;
-            return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.Number ? (float)e.GetDouble() : defaultValue;
         }
 
         public static string GetString(string key, string defaultValue = "")
@@ -216,7 +201,6 @@ namespace UnityEngine
         }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); }
         public static void DeleteAll() { Values.Clear(); }
 
         public static void Save()
@@ -251,16 +235,15 @@ namespace UnityEngine
             }
         }
 
-        public string url { get; private set; }
+        private readonly string url;
         public bool isDone { get { return true; } }
         public string error { get; private set; }
-        public byte[] bytes { get { return data ?? new byte[0]; } }
-        public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
+        public string text { get { return System.Text.Encoding.UTF8.GetString(data ?? new byte[0]); } }
 
         /// <summary>Takes the size of a downloaded PNG into the texture; nothing else is drawn here.</summary>
         public void LoadImageIntoTexture(Texture2D texture)
         {
-            byte[] b = bytes;
+            byte[] b = data ?? new byte[0];
             if (b.Length < 24 || b[1] != 'P' || b[2] != 'N' || b[3] != 'G')
             {
                 Debug.LogError("LoadImageIntoTexture: not a PNG image: " + url);

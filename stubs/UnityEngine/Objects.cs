@@ -250,8 +250,6 @@ namespace UnityEngine
 
         /// <summary>Runs the routine to its first yield now, then on from frame to frame.</summary>
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-
-        public void StopAllCoroutines() { Engine.StopCoroutines(c => c.owner == this); }
     }
 
     /// <summary>Base of what a coroutine may yield.</summary>
@@ -347,12 +345,6 @@ namespace UnityEngine
         {
             get { return parentTransform == null ? localRotation : parentTransform.rotation * localRotation; }
             set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
-        }
-
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
         }
 
         public Vector3 localEulerAngles

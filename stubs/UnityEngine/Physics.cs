@@ -103,36 +103,18 @@ namespace UnityEngine
 
     public enum ForceMode
     {
-        Force,
-        Acceleration,
-        Impulse,
-        VelocityChange
+        Force
     }
 
-    /// <summary>A body whose velocity moves its object each physics step.</summary>
+    /// <summary>A body of unit mass whose velocity moves its object each physics step.</summary>
     public class Rigidbody : Component
     {
         public Vector3 velocity = Vector3.zero;
-        public float mass = 1f;
 
-        /// <summary>Changes the velocity as the engine does for each force mode.</summary>
+        /// <summary>A force acting for one physics step changes the velocity by force times the step.</summary>
         public void AddForce(Vector3 force, ForceMode mode)
         {
-            switch (mode)
-            {
-                case ForceMode.Force:
-                    velocity += force / mass * Time.fixedDeltaTime;
-                    break;
-                case ForceMode.Acceleration:
-                    velocity += force * Time.fixedDeltaTime;
-                    break;
-                case ForceMode.Impulse:
-                    velocity += force / mass;
-                    break;
-                default:
-                    velocity += force;
-                    break;
-            }
+            velocity += force * Time.fixedDeltaTime;
         }
     }
 
