@@ -104,11 +104,12 @@ namespace Example
 
         private static bool OnScreen(Transform transform)
         {
-            if (UiCamera == null)
+            Camera camera = UiCamera;
+            if (camera == null)
             {
                 return false;
             }
-            Vector3 p = UiCamera.WorldToScreenPoint(transform.position);
+            Vector3 p = camera.WorldToScreenPoint(transform.position);
             return p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height;
         }
 

@@ -18,7 +18,7 @@ namespace UnityEngine
         private static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
         private static readonly List<Object> toDestroy = new List<Object>();
-        private static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+        private static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         private static string levelToLoad;
         private static bool building;
         private static int counter;
@@ -125,12 +125,15 @@ namespace UnityEngine
             CallAll("LateUpdate");
             Input.touches = new Touch[0];
 
-            foreach (var obj in toDestroy.ToList())
+            if (toDestroy.Count > 0)
             {
-                DestroyNow(obj);
+                foreach (var obj in toDestroy.ToList())
+                {
+                    DestroyNow(obj);
+                }
+                toDestroy.Clear();
+                Purge();
             }
-            toDestroy.Clear();
-            Purge();
             if (levelToLoad != null)
             {
                 string name = levelToLoad;
@@ -279,7 +282,7 @@ namespace UnityEngine
         /// <summary>The named method of the script's class or its bases, private ones included.</summary>
         private static MethodInfo Find(Type type, string name, int parameters)
         {
-            string key = type.FullName + "." + name + "/" + parameters;
+            var key = (type, name, parameters);
             MethodInfo method;
             if (!methods.TryGetValue(key, out method))
             {
