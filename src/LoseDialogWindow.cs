@@ -61,6 +61,7 @@ public class LoseDialogWindow : DialogWindow
                     // On a level-up the scene load waits for the level dialog's OK.
                     if (isLevel)
                     {
+                        HeroInformation.Hero.SaveInformation();
                         levelDialog.OnOk += () =>
                             {
                                 Debug.Log("OnOk");
