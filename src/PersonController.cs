@@ -3,9 +3,9 @@ using AssemblyCSharp;
 using UnityEngine;
 
 /// <summary>
-/// The hero: walks where the joystick points, faces the way it walks and strikes everything in
-/// its AttackScript's reach when the attack button is clicked. Also counts down the time left
-/// for the level.
+/// The hero: fights with the hero's health, equipment included, walks where the joystick points,
+/// faces the way it walks and strikes everything in its AttackScript's reach when the attack
+/// button is clicked. Also counts down the time left for the level.
 /// </summary>
 public class PersonController : MonoBehaviour
 {
@@ -44,6 +44,11 @@ public class PersonController : MonoBehaviour
 		attackScript = GetComponent<AttackScript> ();
 		anim = GetComponent<Animator> ();
 
+		if (health != null)
+		{
+			health.StartHealth = health.Health = HeroInformation.Hero.Health;
+			health.SetHealth ();
+		}
 		if (AttackButton != null)
 		{
 			AttackButton.OnClick += Attack;

@@ -60,17 +60,18 @@ namespace Tests
         }
 
         [Fact]
-        public void EnemyWhoseWindUpEndsStrikesTheHeroForItsDamage()
+        public void EnemyWhoseWindUpEndsStrikesTheHeroWhoseHealthIncludesTheShieldForItsDamage()
         {
-            Game.Start("Level1");
+            Game.Start("Level1", "ShieldId", 2, "Shields", "silver:magicsign:");
             var enemies = Enemies().Select(e => e.GetComponent<EnemyScript>()).ToList();
             enemies[0].StartAttackPause = 0;
             enemies[1].StartAttackPause = int.MaxValue;
             var hero = GameObject.Find("Hero").GetComponent<HealthScript>();
+            Assert.Equal(152, hero.StartHealth); // 100 and magicsign's 52
             WaitUntil(() => enemies[0].isStartAttack, 8);
-            Assert.Equal(100, hero.Health);
-            WaitUntil(() => hero.Health < 100, 2);
-            Assert.Equal(95, hero.Health); // the level's damage 5
+            Assert.Equal(152, hero.Health);
+            WaitUntil(() => hero.Health < 152, 2);
+            Assert.Equal(147, hero.Health); // the level's damage 5
         }
 
         [Fact]
@@ -114,7 +115,7 @@ namespace Tests
             Assert.True(ball.transform.position.x > -4, "the fireball flies");
             Assert.True(ball.activeSelf);
             Commands.Wait(0.5f);
-            Assert.Equal(85, hero.Health);
+            Assert.Equal(118, hero.Health);
             Assert.False(ball.activeSelf);
             Assert.Equal(ball.transform.position, GameObject.Find("ExplosionFX").transform.position);
             Assert.InRange(ball.transform.position.x, -0.8f, -0.3f);
@@ -126,7 +127,7 @@ namespace Tests
             again.GetComponent<FireballScript>().Run();
             Assert.Equal(20, again.rigidbody.velocity.x, 3);
             Commands.Wait(0.5f);
-            Assert.Equal(85, hero.Health);
+            Assert.Equal(118, hero.Health);
             Assert.False(again.activeSelf);
             Assert.Equal(2, Active("ExplosionFX").Count());
 
@@ -195,7 +196,7 @@ namespace Tests
             Assert.True(hero.IsDie);
             hero.Reviwe();
             Assert.False(hero.IsDie);
-            Assert.Equal(100, hero.Health);
+            Assert.Equal(133, hero.Health);
             Assert.False(hero.GetComponent<Animator>().GetBool("IsDead"));
         }
 
@@ -313,7 +314,7 @@ namespace Tests
             Store.PayNextPurchase("token");
             Commands.Click("Revive");
             Assert.False(hero.IsDie);
-            Assert.Equal(100, hero.Health);
+            Assert.Equal(133, hero.Health); // 100 and the silver shield's 33
             Assert.InRange(person.LevelCountDown, 119.9f, 120f);
             Assert.Equal(1, Time.timeScale);
             Assert.Equal(new[] { "com.pririrex.warrior.revive" }, Store.Consumed);
@@ -323,9 +324,10 @@ namespace Tests
         }
 
         [Fact]
-        public void LoseNextLevelsUpAgainstTheNextThresholdWithSurplus()
+        public void LoseNextLevelsUpAgainstTheNextThresholdWithSurplusAndSavesIt()
         {
             Game.Start("Level1", "Experience", 280, "Level", 1);
+            HeroInformation.Hero.TempInformation.LevelMoneyProfit = 20;
             HeroInformation.Hero.TempInformation.LevelExperienceProfit = 30;
             Game.Find<SpawnerScript>("Spawner").ReviveWindow.Show();
             Commands.Click("GiveUp");
@@ -337,6 +339,9 @@ namespace Tests
             Commands.Click("LevelUpOk");
             Assert.Equal("MapLevel", Application.loadedLevelName);
             Assert.Equal(1, Time.timeScale);
+            Assert.Equal(2, PlayerPrefs.GetInt("Level"));
+            Assert.Equal(10, PlayerPrefs.GetInt("Experience"));
+            Assert.Equal(160, PlayerPrefs.GetInt("Money"));
         }
 
         // ---- Job 9, level-up window ----
