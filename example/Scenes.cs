@@ -7,13 +7,17 @@ namespace Example
     /// <summary>
     /// Builds each scene the scripts load, as the engine loads it from its scene file: the objects,
     /// their components and the public fields the scripts read. Art and clips are blank
-    /// placeholders. The user interface sits in front of a camera whose units are pixels, well
-    /// away from the battlefield, so their colliders never meet.
+    /// placeholders. The user interface is laid out in the pixels of a 1280 x 720 screen, in front
+    /// of a camera that fits that layout to the screen, well away from the battlefield, so their
+    /// colliders never meet.
     /// </summary>
     public static class Scenes
     {
         /// <summary>Depth of the user interface, far from the battlefield around the origin.</summary>
         public const float UiDepth = -1000;
+
+        /// <summary>The screen the user interface is laid out for.</summary>
+        public const float LayoutWidth = 1280, LayoutHeight = 720;
 
         /// <summary>Base address of the more-games stand-in server; started when first needed.</summary>
         public static string MoreGamesUrl;
@@ -39,6 +43,8 @@ namespace Example
             var camera = new GameObject("UICamera");
             camera.transform.position = new Vector3(0, 0, UiDepth - 100);
             uiCamera = camera.AddComponent<Camera>();
+            // The whole layout shows: its height fills the screen, or its width a narrower one.
+            uiCamera.orthographicSize = Mathf.Max(LayoutHeight, LayoutWidth * Screen.height / Screen.width) / 2;
             ui = new GameObject("UI");
             ui.transform.position = new Vector3(0, 0, UiDepth);
         }
@@ -120,7 +126,7 @@ namespace Example
                 Text("SlideText", slide, 0, 0, slides[i]);
             }
             intro.Clicker = Button("Clicker", ui, 0, 0);
-            intro.Clicker.GetComponent<BoxCollider>().size = new Vector3(Screen.width, Screen.height, 10);
+            intro.Clicker.GetComponent<BoxCollider>().size = new Vector3(LayoutWidth, LayoutHeight, 10);
         }
 
         private static void BuildMap()

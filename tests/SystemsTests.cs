@@ -122,9 +122,13 @@ namespace Tests
         }
 
         [Fact]
-        public void AttackButtonPressesWhileHeldAndClicksOnlyOnAReleaseWithoutDrift()
+        public void AttackButtonOnANarrowerScreenPressesWhileHeldAndClicksOnlyOnAReleaseWithoutDrift()
         {
             Game.Start("Level1");
+            // The UI camera fits the 1280 x 720 layout to the width of a screen narrower than 16:9.
+            Screen.SetResolution(800, 480, false);
+            Engine.LoadScene("Level1");
+            Engine.Frame();
             var button = Game.Find<MenuButton>("AttackButton");
             int presses = 0, clicks = 0;
             button.OnPress += (s, e) => presses++;

@@ -13,7 +13,7 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    /// <summary>A camera whose units are screen pixels, looking along its forward.</summary>
+    /// <summary>An orthographic camera looking along its forward.</summary>
     public class Camera : Behaviour
     {
         /// <summary>The first enabled camera tagged MainCamera.</summary>
@@ -22,18 +22,21 @@ namespace UnityEngine
             get { return Engine.FindComponents(typeof(Camera)).Cast<Camera>().FirstOrDefault(c => c.enabled && c.tag == "MainCamera"); }
         }
 
-        /// <summary>The first enabled camera tagged MainCamera.</summary>
+        /// <summary>Half the height of the view in world units; the screen's height spans twice this.</summary>
+        public float orthographicSize = 5;
+
+        private float PixelsPerUnit { get { return Screen.height / (2 * orthographicSize); } }
 
         public Ray ScreenPointToRay(Vector3 position)
         {
-            Vector3 offset = new Vector3(position.x - Screen.width / 2f, position.y - Screen.height / 2f, 0);
+            Vector3 offset = new Vector3(position.x - Screen.width / 2f, position.y - Screen.height / 2f, 0) / PixelsPerUnit;
             return new Ray(transform.position + transform.rotation * offset, transform.forward);
         }
 
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-            return new Vector3(local.x + Screen.width / 2f, local.y + Screen.height / 2f, local.z);
+            return new Vector3(local.x * PixelsPerUnit + Screen.width / 2f, local.y * PixelsPerUnit + Screen.height / 2f, local.z);
         }
     }
 
