@@ -107,20 +107,8 @@ public class DialogWindow : MonoBehaviour
 	public virtual void Show (float time)
 	{
 		SavePosition ();
-		version++;
 		transform.localPosition = shownPosition;
-
-		if (time > 0)
-		{
-			var sequence = new Sequence ();
-			sequence.AppendInterval (time);
-			sequence.AppendCallback (OpenComplete, version);
-			sequence.Play ();
-		}
-		else
-		{
-			RaiseOpenComplete ();
-		}
+		After (time, RaiseOpenComplete);
 	}
 
 	/// <summary>
@@ -138,18 +126,28 @@ public class DialogWindow : MonoBehaviour
 	public void Close (float time)
 	{
 		SavePosition ();
-		version++;
+		After (time, Hide);
+	}
 
+	/// <summary>
+	/// Runs the step after the given seconds (at once for 0), unless Show or Close is called
+	/// again before then.
+	/// </summary>
+	/// <param name="time">Seconds to wait.</param>
+	/// <param name="step">What to do then.</param>
+	private void After (float time, Action step)
+	{
+		version++;
 		if (time > 0)
 		{
 			var sequence = new Sequence ();
 			sequence.AppendInterval (time);
-			sequence.AppendCallback (CloseComplete, version);
+			sequence.AppendCallback (Delayed, version, step);
 			sequence.Play ();
 		}
 		else
 		{
-			Hide ();
+			step ();
 		}
 	}
 
@@ -166,29 +164,16 @@ public class DialogWindow : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Delayed end of Show; the parameter is the version the Show call had.
+	/// Delayed step of After; the parameters are the version the call had and the step.
 	/// </summary>
-	/// <param name="param">Tween event carrying the version.</param>
-	private void OpenComplete (TweenEvent param)
+	/// <param name="param">Tween event carrying the version and the step.</param>
+	private void Delayed (TweenEvent param)
 	{
 		if (this == null || (int)param.parms [0] != version)
 		{
 			return;
 		}
-		RaiseOpenComplete ();
-	}
-
-	/// <summary>
-	/// Delayed end of Close; the parameter is the version the Close call had.
-	/// </summary>
-	/// <param name="param">Tween event carrying the version.</param>
-	private void CloseComplete (TweenEvent param)
-	{
-		if (this == null || (int)param.parms [0] != version)
-		{
-			return;
-		}
-		Hide ();
+		((Action)param.parms [1]) ();
 	}
 
 	private void RaiseOpenComplete ()
