@@ -130,6 +130,12 @@ public class HealthScript : MonoBehaviour
 		anim.SetBool("IsDead", true);
 		anim.SetBool("IsDamaged", false);
 		SetHealth (0, 0);
+		// Death puts out any burn, so a revived or reused body does not burn on.
+		IsBurn = false;
+		if (burnFX != null) {
+			ObjectsCache.SharedObjectsCache.DisableObject(burnFX);
+			burnFX = null;
+		}
 		
 		// SetParent runs 1.6 s after death.
 		var sequence = new Holoville.HOTween.Sequence ();

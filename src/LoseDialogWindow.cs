@@ -24,7 +24,7 @@ public class LoseDialogWindow : DialogWindow
     private float timeScale;
     /// <summary>
     /// Blocks repeat revive purchases and duplicate Revive subscriptions until Revive handles the
-    /// revive item.
+    /// revive item or the purchase fails.
     /// </summary>
     private bool _onStartPurchase;
     private bool isLevel;
@@ -97,6 +97,7 @@ public class LoseDialogWindow : DialogWindow
                 _onStartPurchase = true;
                 // Subscribed before Buy, so a result reported during the call is not missed.
                 IAPManager.PurchaseManager.OnItemPurchased += Revive;
+                IAPManager.PurchaseManager.OnItemPurchasingError += ReviveFailed;
                 IAPManager.PurchaseManager.Buy("com.pririrex.warrior.revive");
             };
         }
@@ -161,7 +162,8 @@ public class LoseDialogWindow : DialogWindow
     {
         Debug.Log("Lose purchase");
         Debug.Log(obj.ItemId);
-        // Other purchases are ignored; the handler stays subscribed until the revive item arrives.
+        // Other purchases are ignored; the handler stays subscribed until the revive item arrives
+        // or a purchase fails.
         if (obj.ItemId == "com.pririrex.warrior.revive")
         {
             PersonController player =
@@ -171,9 +173,21 @@ public class LoseDialogWindow : DialogWindow
             Debug.Log("Revive");
             Time.timeScale = timeScale;
             IAPManager.PurchaseManager.OnItemPurchased -= Revive;
+            IAPManager.PurchaseManager.OnItemPurchasingError -= ReviveFailed;
             _onStartPurchase = false;
             Close();
         }
+    }
+
+    /// <summary>
+    /// A failed or declined purchase drops this attempt's handlers, so Revive can be tried again.
+    /// </summary>
+    /// <param name="error">The store's reason.</param>
+    private void ReviveFailed(string error)
+    {
+        IAPManager.PurchaseManager.OnItemPurchased -= Revive;
+        IAPManager.PurchaseManager.OnItemPurchasingError -= ReviveFailed;
+        _onStartPurchase = false;
     }
 
     public void Show()

@@ -139,7 +139,10 @@ public class MenuButton : MonoBehaviour {
             {
                 if (IsEnabled)
                 {
-                    sprite.SetSprite(ButtonPressed);
+                    if (sprite != null)
+                    {
+                        sprite.SetSprite(ButtonPressed);
+                    }
                     Press(touch.position);
                 }
             }
@@ -169,8 +172,12 @@ public class MenuButton : MonoBehaviour {
     private void Press(Vector2 point)
     {
         Debug.Log("Down");
+        // The click point is where the press began, so drift while held cancels the click.
+        if (!IsClicked)
+        {
+            clickPoint = point;
+        }
         IsClicked = true;
-        clickPoint = point;
         if (OnPress != null)
         {
             OnPress(this, null);

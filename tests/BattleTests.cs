@@ -149,6 +149,14 @@ namespace Tests
             Assert.False(enemy.IsBurn);
             Assert.InRange(enemy.Health, 59.5f, 60.5f);
             Assert.Empty(Active("BurnFX"));
+
+            // A hit kills a burning enemy: death puts the fire out, so the reused body does not burn.
+            enemy.Burn(4, 10);
+            enemy.TakeDamage(100);
+            Assert.Empty(Active("BurnFX"));
+            enemy.Create();
+            Commands.Wait(0.5f);
+            Assert.Equal(enemy.StartHealth, enemy.Health);
         }
 
         [Fact]
@@ -311,6 +319,8 @@ namespace Tests
             var person = hero.GetComponent<PersonController>();
             person.LevelCountDown = 30;
             hero.TakeDamage(500);
+            Commands.Click("Revive"); // declined: Revive may be tried again
+            Assert.True(hero.IsDie);
             Store.PayNextPurchase("token");
             Commands.Click("Revive");
             Assert.False(hero.IsDie);

@@ -140,6 +140,18 @@ namespace Tests
 
             Commands.Hold("AttackButton", 30, 0, 0);
             Assert.Equal(1, clicks);
+            Commands.Hold("AttackButton", 30, 0, 0.2f);
+            Assert.Equal(1, clicks);
+
+            // A button without a sprite presses and clicks as well.
+            var plain = new GameObject("PlainButton");
+            plain.transform.parent = button.transform.parent;
+            plain.AddComponent<BoxCollider>().size = new Vector3(120, 120, 10);
+            var plainButton = plain.AddComponent<MenuButton>();
+            plainButton.cam = button.cam;
+            plainButton.OnClick += (s, e) => clicks++;
+            Commands.Tap("PlainButton");
+            Assert.Equal(2, clicks);
         }
 
         [Fact]
@@ -214,6 +226,15 @@ namespace Tests
             Assert.Equal(1, GoogleGamesBinding.AchievementsShown);
             Assert.Contains(new KeyValuePair<string, int>("ACHIEVEMENT_ID_1", 2), GoogleGamesBinding.Increments);
             Assert.Contains("GoogleGamesBinding.DoUnlockAchievement ACHIEVEMENT_ID_FIRST_WIN", Engine.Log);
+
+            // Signed out, the local value grows by 2; the next sign-in pushes that gap once.
+            GoogleGamesBinding.DeclineSignIn = true;
+            GoogleGamesBinding.DoSignIn();
+            GoogleGamesBinding.DeclineSignIn = false;
+            SocialAchievement.Achievements.First(a => a.Id == "ACHIEVEMENT_ID_1").CurrentValue = 9;
+            GoogleGamesBinding.Increments.Clear();
+            SocialHelper.ShowAchievementUI(false);
+            Assert.Equal(new[] { "ACHIEVEMENT_ID_1:2" }, GoogleGamesBinding.Increments.Select(i => i.Key + ":" + i.Value));
         }
 
         [Fact]
