@@ -31,7 +31,7 @@ public class EquipmentSetter : MonoBehaviour
 		}
 		currentWeapon = Instantiate(weapon) as GameObject;
 		currentWeapon.transform.parent = Hand.transform;
-		currentWeapon.transform.localRotation = new Quaternion(0, 0, 0, 0);
+		currentWeapon.transform.localRotation = Quaternion.identity;
 		// The copy sits at the hand's origin with unit scale, whatever the prefab's own transform
 		// holds.
 		currentWeapon.transform.localPosition = new Vector3(0, 0, 0);

@@ -102,6 +102,10 @@ public class MovingCamera : MonoBehaviour {
                     originRotation.z + Random.Range(-shake_intensity, shake_intensity) * .2f,
                     originRotation.w + Random.Range(-shake_intensity, shake_intensity) * .2f);
                 shake_intensity -= shake_decay;
+                if (shake_intensity <= 0)
+                {
+                    transform.rotation = originRotation;
+                }
             }
 
         if (freezeTime > 0)
@@ -173,6 +177,9 @@ public class MovingCamera : MonoBehaviour {
         originRotation = transform.rotation;
         shake_intensity = .08f;
         shake_decay = 0.002f;
+        // The position jitter in LateUpdate lasts time milliseconds.
+        isDragging = true;
+        draggingTime = time;
     }
 
     /// <summary>

@@ -57,7 +57,11 @@ public class ObjectsCache: MonoBehaviour
     /// <param name="count">Count.</param>
     public GameObject[] InitObjects(string name, int count)
     {
-        return InitObjects(new GameObject(name), name, count);
+        // The empty template is only copied, so it does not stay in the scene.
+        GameObject template = new GameObject(name);
+        GameObject[] objects = InitObjects(template, name, count);
+        Destroy(template);
+        return objects;
     }
 
     /// <summary>
