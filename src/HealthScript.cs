@@ -123,6 +123,7 @@ public class HealthScript : MonoBehaviour
 		anim.SetBool("IsDead", false);
 		IsDie = false;
 		Health = StartHealth;
+		SetHealth ();
 	}
 
 	public void Die()

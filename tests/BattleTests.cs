@@ -325,6 +325,8 @@ namespace Tests
             Commands.Click("Revive");
             Assert.False(hero.IsDie);
             Assert.Equal(133, hero.Health); // 100 and the silver shield's 33
+            var bar = Engine.SceneObjects().Select(g => g.GetComponent<HealthBarScript>()).First(b => b != null && b.target == hero.transform);
+            Assert.Equal(1.33f, bar.transform.localScale.z, 3);
             Assert.InRange(person.LevelCountDown, 119.9f, 120f);
             Assert.Equal(1, Time.timeScale);
             Assert.Equal(new[] { "com.pririrex.warrior.revive" }, Store.Consumed);
