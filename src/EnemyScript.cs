@@ -117,16 +117,16 @@ public class EnemyScript : MonoBehaviour
 			}
 			if (((idleTarget - transform.position).sqrMagnitude) > (2*2)) 
 			{
-				Vector3 ioleDirection = idleTarget - transform.position;
-				ioleDirection.Normalize ();
+				Vector3 idleDirection = idleTarget - transform.position;
+				idleDirection.Normalize ();
 				// This local shadows the field, so roaming leaves the chase direction untouched.
-				Vector3 moveDirection =  Vector3.RotateTowards(transform.forward, ioleDirection, 400*Mathf.Deg2Rad*Time.deltaTime, 0.3f);
+				Vector3 moveDirection =  Vector3.RotateTowards(transform.forward, idleDirection, 400*Mathf.Deg2Rad*Time.deltaTime, 0.3f);
 				Vector3 move = moveDirection * Time.deltaTime * Speed;
 				anim.SetFloat ("Speed", 1);
 				anim.SetBool("IsAttack", false);
 				controller.Move (move);
 
-				if (playerDirection != Vector3.zero && Vector3.Angle(ioleDirection, moveDirection) > 5 )
+				if (playerDirection != Vector3.zero && Vector3.Angle(idleDirection, moveDirection) > 5 )
 				{
 					var newrotation = Quaternion.LookRotation(moveDirection);
 					transform.rotation = Quaternion.Slerp(transform.rotation, new Quaternion(0, newrotation.y, 0, newrotation.w), Time.deltaTime * 400);

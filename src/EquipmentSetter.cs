@@ -53,7 +53,7 @@ public class EquipmentSetter : MonoBehaviour
 	public void SetShield(string name)
 	{
 		// Takes the first material whose name matches. If none matches, null is assigned.
-		var matertial = (from s in ShieldMaterials where s.name == name select s).FirstOrDefault();
-		SetShield (matertial);
+		var material = (from s in ShieldMaterials where s.name == name select s).FirstOrDefault();
+		SetShield (material);
 	}
 }

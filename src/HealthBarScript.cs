@@ -14,7 +14,7 @@ public class HealthBarScript : MonoBehaviour
 		HP = maxHP;
 	}
 
-	public void SetDamge(float damage)
+	public void SetDamage(float damage)
 	{
 		// The damage is taken as a fraction of the current HP, capped at 1. HP 50 with damage 20
 		// gives 30. Damage 80 gives 0.

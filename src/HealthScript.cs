@@ -118,7 +118,7 @@ public class HealthScript : MonoBehaviour
 		anim.SetBool (name, value);
 	}
 
-	public void Reviwe()
+	public void Revive()
 	{
 		anim.SetBool("IsDead", false);
 		IsDie = false;

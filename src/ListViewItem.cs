@@ -91,7 +91,7 @@ public class ListViewItem : MonoBehaviour
         Background.SetSprite("window-checked");
     }
 
-    public void Diselect()
+    public void Deselect()
     {
         Background.SetSprite("window");
     }

@@ -169,7 +169,7 @@ public class LoseDialogWindow : DialogWindow
             PersonController player =
                 (PersonController) FindObjectOfType(typeof (PersonController));
             player.LevelCountDown = 120;
-            playerHealth.Reviwe();
+            playerHealth.Revive();
             Debug.Log("Revive");
             Time.timeScale = timeScale;
             IAPManager.PurchaseManager.OnItemPurchased -= Revive;

@@ -284,7 +284,7 @@ public class ShopItemsScroll : MonoBehaviour
 						selectedItem = obj;
 
 						foreach (var it in Items)
-							it.Diselect ();
+							it.Deselect ();
 
 						selectedId = iCopy;
 						Items [selectedId].Select ();

@@ -160,7 +160,7 @@ namespace Tests
         }
 
         [Fact]
-        public void StunHoldsAnEnemyAndTimeFreezeResetEnemiesAndReviweDoTheirPart()
+        public void StunHoldsAnEnemyAndTimeFreezeResetEnemiesAndReviveDoTheirPart()
         {
             Game.Start("Level1");
             var enemies = Enemies().Select(e => e.GetComponent<EnemyScript>()).ToList();
@@ -202,7 +202,7 @@ namespace Tests
 
             hero.TakeDamage(500);
             Assert.True(hero.IsDie);
-            hero.Reviwe();
+            hero.Revive();
             Assert.False(hero.IsDie);
             Assert.Equal(133, hero.Health);
             Assert.False(hero.GetComponent<Animator>().GetBool("IsDead"));
