@@ -112,9 +112,8 @@ public class HealthScript : MonoBehaviour
 	private void SetAnimation(Holoville.HOTween.TweenEvent param) 
 	{
 		// Params arrive in the order given to AppendCallback: the name, then the value.
-		var param2 = (object[])param.parms;
-		string name = (string)param2 [0];
-		bool value  = (bool)param2 [1];
+		string name = (string)param.parms [0];
+		bool value  = (bool)param.parms [1];
 		anim.SetBool (name, value);
 	}
 
@@ -138,10 +137,10 @@ public class HealthScript : MonoBehaviour
 			burnFX = null;
 		}
 		
-		// SetParent runs 1.6 s after death.
+		// AfterDeath runs 1.6 s after death.
 		var sequence = new Holoville.HOTween.Sequence ();
 		sequence.AppendInterval (1.6f);
-		sequence.AppendCallback (SetParent);
+		sequence.AppendCallback (AfterDeath);
 		sequence.Play ();
 
 		// Each enemy death adds 10 experience, 10 money and one step on three achievements. The
@@ -174,7 +173,7 @@ public class HealthScript : MonoBehaviour
 		SetHealth (health, HealthBarFactor);
 	}
 
-	private void SetParent(Holoville.HOTween.TweenEvent param)
+	private void AfterDeath(Holoville.HOTween.TweenEvent param)
 	{
 		if (DeadFX != null) {
 			ObjectsCache.SharedObjectsCache.GetGameObject (DeadFX, new Vector3(transform.position.x, transform.position.y + 0.8f, transform.position.z), DeadFX.name);

@@ -26,7 +26,7 @@ public class MenuButton : MonoBehaviour {
     /// </summary>
     private void Awake()
     {
-        joyCol = GetComponent<Collider>();
+        buttonCollider = GetComponent<Collider>();
     }
 
     public Camera cam;
@@ -53,11 +53,11 @@ public class MenuButton : MonoBehaviour {
     }
 
     /// <summary>
-    /// Resets the joystick.
+    /// Releases the button.
     /// </summary>
-    public void ResetJoystick()
+    public void ResetButton()
     {
-        lastfingerid = -1;
+        lastFingerId = -1;
         if (sprite != null)
         {
             sprite.SetSprite(Button);
@@ -90,7 +90,7 @@ public class MenuButton : MonoBehaviour {
     {
         if(Input.touchCount == 0)
         {
-            ResetJoystick();
+            ResetButton();
             return;
         }
 
@@ -106,7 +106,7 @@ public class MenuButton : MonoBehaviour {
                     Ray ray = cam.ScreenPointToRay(touch.position);
                     RaycastHit hit;
 
-                    if (joyCol.Raycast(ray, out hit, Mathf.Infinity) && hit.collider == joyCol)
+                    if (buttonCollider.Raycast(ray, out hit, Mathf.Infinity) && hit.collider == buttonCollider)
                     {
                         isPressed = true;
                     }
@@ -119,7 +119,7 @@ public class MenuButton : MonoBehaviour {
                     Ray releaseRay = cam.ScreenPointToRay(touch.position);
                     RaycastHit releaseHit;
 
-                    if (joyCol.Raycast(releaseRay, out releaseHit, Mathf.Infinity) && releaseHit.collider == joyCol)
+                    if (buttonCollider.Raycast(releaseRay, out releaseHit, Mathf.Infinity) && releaseHit.collider == buttonCollider)
                     {
                         Click(touch.position);
                     }
@@ -129,13 +129,13 @@ public class MenuButton : MonoBehaviour {
 
             if (isPressed)
             {
-                if ((lastfingerid == -1) || (lastfingerid != touch.fingerId))
+                if ((lastFingerId == -1) || (lastFingerId != touch.fingerId))
                 {
-                    lastfingerid = touch.fingerId;
+                    lastFingerId = touch.fingerId;
                 }
             }
 
-            if (lastfingerid == touch.fingerId)
+            if (lastFingerId == touch.fingerId)
             {
                 if (IsEnabled)
                 {
@@ -156,14 +156,14 @@ public class MenuButton : MonoBehaviour {
     public bool IsEnabled = true;
 
     /// <summary>
-    /// The joy col.
+    /// The button's collider.
     /// </summary>
-    protected Collider joyCol;
+    protected Collider buttonCollider;
 
     /// <summary>
-    /// The lastfingerid.
+    /// The finger that pressed the button, or -1.
     /// </summary>
-    protected int lastfingerid = -1;
+    protected int lastFingerId = -1;
     
     /// <summary>
     /// Press the specified point.
@@ -193,7 +193,7 @@ public class MenuButton : MonoBehaviour {
         Debug.Log("Up");
         if (!IsClicked)
         {
-            ResetJoystick();
+            ResetButton();
             return;
         }
 
@@ -202,7 +202,7 @@ public class MenuButton : MonoBehaviour {
 
         if ((point - clickPoint).sqrMagnitude > 400)
         {
-            ResetJoystick();
+            ResetButton();
             return;
         }
         if (OnClick != null)
@@ -210,6 +210,6 @@ public class MenuButton : MonoBehaviour {
             OnClick(this, null);
         }
 
-        ResetJoystick();
+        ResetButton();
     }
 }

@@ -36,17 +36,17 @@ public class ObjectsCache: MonoBehaviour
     /// <param name="count">Count.</param>
     public GameObject[] InitObjects(GameObject obj, string name, int count)
     {
-        GameObject[] mas = new GameObject[count];
+        GameObject[] objects = new GameObject[count];
         for(int i = 0; i < count; i++)
         {
-            GameObject ob = (UnityEngine.Object.Instantiate(obj) as GameObject);
-            ob.SetActiveRecursively(false);
-            ob.name = name;
-            Objects.Add(new KeyValuePair<string, CachedObject>(name, new CachedObject() { GameObject = ob, IsDisableTimeouted = false }));
-            mas[i] = ob;
+            GameObject copy = Instantiate(obj) as GameObject;
+            copy.SetActiveRecursively(false);
+            copy.name = name;
+            Objects.Add(new KeyValuePair<string, CachedObject>(name, new CachedObject() { GameObject = copy, IsDisableTimeouted = false }));
+            objects[i] = copy;
         }
 
-        return mas;
+        return objects;
     }
 
     /// <summary>
@@ -188,20 +188,20 @@ public class ObjectsCache: MonoBehaviour
     /// </summary>
     /// <param name="obj">Object.</param>
     /// <param name="time">Time.</param>
-    /// <param name="Callback">Callback.</param>
-    public void DisableObject(GameObject obj, float time, Action Callback = null)
+    /// <param name="callback">Callback.</param>
+    public void DisableObject(GameObject obj, float time, Action callback = null)
     {
-        CachedObject pair = Objects.FirstOrDefault(ob => ob.Value.GameObject == obj).Value;
-        if (pair == null)
+        CachedObject cached = Objects.FirstOrDefault(pair => pair.Value.GameObject == obj).Value;
+        if (cached == null)
         {
             Debug.Log("Obj");
             obj.SetActiveRecursively(false);
             return;
         }
 
-        pair.IsDisableTimeouted = true;
-        pair.DisableTimeout = time;
-        pair.OnDisable = Callback;
+        cached.IsDisableTimeouted = true;
+        cached.DisableTimeout = time;
+        cached.OnDisable = callback;
     }
 
     /// <summary>

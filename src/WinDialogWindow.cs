@@ -94,21 +94,21 @@ public class WinDialogWindow : DialogWindow
         level = spawner.Level;
         moneyProfitEnemy =
             (int)Math.Ceiling(
-                     (HeroInformation.Hero.TempInformation.LevelMoneyProfit *
-                     level.MoneyCoefficient));
+                     HeroInformation.Hero.TempInformation.LevelMoneyProfit *
+                     level.MoneyCoefficient);
         experienceProfitEnemy =
             (int)Math.Ceiling(
-                     (HeroInformation.Hero.TempInformation.LevelExperienceProfit *
-                     level.ExperienceCoefficient));
+                     HeroInformation.Hero.TempInformation.LevelExperienceProfit *
+                     level.ExperienceCoefficient);
 
 		moneyProfitLevel =
 			(int)Math.Ceiling(
-					 (100*
-					 level.MoneyCoefficient));
+					 100*
+					 level.MoneyCoefficient);
 		experienceProfitLevel =
 			(int)Math.Ceiling(
-					 (100*
-					 level.ExperienceCoefficient));
+					 100*
+					 level.ExperienceCoefficient);
         MoneyTotal.GetComponent<RunningNumbersScript>().Start(moneyProfitLevel + moneyProfitEnemy);
         MoneyLevel.GetComponent<RunningNumbersScript>().Start(moneyProfitLevel);
         MoneyEnemy.GetComponent<RunningNumbersScript>().Start(moneyProfitEnemy);
@@ -120,12 +120,12 @@ public class WinDialogWindow : DialogWindow
         HeroInformation.Hero.LocationLevel++;
         var experience = experienceProfitLevel + experienceProfitEnemy + HeroInformation.Hero.Experience;
 
-        var toNextLevel = HeroInformation.Hero.ExperienceToLevel(HeroInformation.Hero.Level + 1);
+        var nextLevelExperience = HeroInformation.Hero.ExperienceToLevel(HeroInformation.Hero.Level + 1);
 
-        if (toNextLevel - experience <= 0)
+        if (nextLevelExperience - experience <= 0)
         {
             HeroInformation.Hero.Level++;
-            HeroInformation.Hero.Experience = -(toNextLevel - experience);
+            HeroInformation.Hero.Experience = -(nextLevelExperience - experience);
             Debug.Log("Level" + HeroInformation.Hero.Level);
             Debug.Log("Experience" + HeroInformation.Hero.Experience);
             isLevel = true;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using AssemblyCSharp;
 
 namespace AssemblyCSharp
 {
@@ -21,8 +20,7 @@ namespace AssemblyCSharp
                 return result;
             }
             set {
-                var val = Convert.ToInt32 (value);
-                PlayerPrefs.SetInt ("SocialHelper_Rejected", val);                
+                PlayerPrefs.SetInt ("SocialHelper_Rejected", Convert.ToInt32 (value));
             }
         }
 
@@ -90,26 +88,26 @@ namespace AssemblyCSharp
         {
             Action<bool, List<GoogleAchievement>> loaded = null;
             loaded =
-				(arg1, arg2) =>
+				(success, serverAchievements) =>
 				{
 					GoogleGamesManager.OnAchievementsLoaded -= loaded;
 					foreach (var achievement in SocialAchievement.Achievements) {
-					GoogleAchievement info =
-					arg2.FirstOrDefault (a => a.GetAchievementId () == achievement.Id);
+						GoogleAchievement info =
+							serverAchievements.FirstOrDefault (a => a.GetAchievementId () == achievement.Id);
 
-					if (info == null)
-					continue;
+						if (info == null)
+							continue;
 
-					if (achievement.CurrentValue >= achievement.TargetValue &&
-					info.IsStandardAchievement () && !info.IsUnlocked ()) {
+						if (achievement.CurrentValue >= achievement.TargetValue &&
+							info.IsStandardAchievement () && !info.IsUnlocked ()) {
 
-					GoogleGamesBinding.DoUnlockAchievement (info.GetAchievementId ());
-					}
-					// With a local value of 7 and 5 server steps, the increment is 2.
-					if (achievement.CurrentValue > info.GetCurrentSteps ()) {
-					GoogleGamesBinding.DoIncrementAchievement (info.GetAchievementId (), 
-					achievement.CurrentValue - (int)info.GetCurrentSteps ());
-					}
+							GoogleGamesBinding.DoUnlockAchievement (info.GetAchievementId ());
+						}
+						// With a local value of 7 and 5 server steps, the increment is 2.
+						if (achievement.CurrentValue > info.GetCurrentSteps ()) {
+							GoogleGamesBinding.DoIncrementAchievement (info.GetAchievementId (), 
+								achievement.CurrentValue - (int)info.GetCurrentSteps ());
+						}
 					}
 				};
             GoogleGamesManager.OnAchievementsLoaded += loaded;

@@ -5,18 +5,18 @@ namespace MoreGames
 {
     public class Helper
     {
-        #region ReplaceParentWithChild
+        #region RendererBounds
 
         private static readonly Vector3[] boxExtents = new[]
             {
-                (new Vector3(-1, -1, -1)),
-                (new Vector3(1, -1, -1)),
-                (new Vector3(-1, 1, -1)),
-                (new Vector3(1, 1, -1)),
-                (new Vector3(-1, -1, 1)),
-                (new Vector3(1, -1, 1)),
-                (new Vector3(-1, 1, 1)),
-                (new Vector3(1, 1, 1))
+                new Vector3(-1, -1, -1),
+                new Vector3(1, -1, -1),
+                new Vector3(-1, 1, -1),
+                new Vector3(1, 1, -1),
+                new Vector3(-1, -1, 1),
+                new Vector3(1, -1, 1),
+                new Vector3(-1, 1, 1),
+                new Vector3(1, 1, 1)
             };
 
         private static void GetRendererBoundsInChildren(
