@@ -11,7 +11,7 @@ public class CountdownScript : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-		controller = ((PersonController)(UnityEngine.Object.FindObjectOfType(typeof(PersonController))));
+		controller = (PersonController)FindObjectOfType(typeof(PersonController));
 		text = gameObject.GetComponent<tk2dTextMesh>();
 	}
 	

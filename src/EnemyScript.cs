@@ -167,8 +167,7 @@ public class EnemyScript : MonoBehaviour
 	/// </summary>
 	private void AttackComplete(int type)
 	{
-		int d = Damage;
-		attackScript.Attack(d);
+		attackScript.Attack(Damage);
 		isStartAttack = false;
 		startAttackTime = DateTime.Now;
 		anim.SetBool("IsAttack", false);

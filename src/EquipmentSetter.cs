@@ -34,8 +34,8 @@ public class EquipmentSetter : MonoBehaviour
 		currentWeapon.transform.localRotation = Quaternion.identity;
 		// The copy sits at the hand's origin with unit scale, whatever the prefab's own transform
 		// holds.
-		currentWeapon.transform.localPosition = new Vector3(0, 0, 0);
-		currentWeapon.transform.localScale = new Vector3(1, 1, 1);
+		currentWeapon.transform.localPosition = Vector3.zero;
+		currentWeapon.transform.localScale = Vector3.one;
 	}
 
 	public void SetShield(Material material) 

@@ -16,7 +16,7 @@ public class FireballScript : MonoBehaviour
 	public void Run ()
 	{
 		// Velocity is cleared before the push, so earlier speed does not add to the new flight.
-		rigidbody.velocity = new Vector3 (0, 0, 0);
+		rigidbody.velocity = Vector3.zero;
 		rigidbody.AddForce(moveVector * 100f, ForceMode.Force);
 	}
 	

@@ -52,7 +52,7 @@ public class Joystick : MonoBehaviour
         defaultRect.y += transform.position.y * Screen.height;
 
         // Zeroed after the offset is folded into defaultRect, so the graphic is not shifted twice.
-        transform.position = new Vector3(0, 0);
+        transform.position = Vector3.zero;
 
         // Half the graphic size, e.g. a 100x100 inset gives 50,50; touches are shifted by this so
         // the graphic centres on the finger.

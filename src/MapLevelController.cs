@@ -118,7 +118,7 @@ public class MapLevelController : MonoBehaviour {
             window.Show(4);
         };
 
-        if ((HeroInformation.Hero.Level < 5)) {
+        if (HeroInformation.Hero.Level < 5) {
             Level1Button.gameObject.SetActive(true);
             Level3Button.gameObject.SetActive(true);
         }

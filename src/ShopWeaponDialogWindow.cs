@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Linq;
 using AssemblyCSharp;
-using System.Runtime.CompilerServices;
 
 /// <summary>
 /// Shop dialog with one ShopItemsScroll per tab. Each tab and its scroll share a GameObject name.

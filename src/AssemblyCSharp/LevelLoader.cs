@@ -16,8 +16,7 @@ namespace AssemblyCSharp
             StringReader reader = new StringReader(xmlFile.text);
             XmlReader xmlReader = XmlReader.Create(reader);
             XmlSerializer serializer = new XmlSerializer(typeof(Level));
-            Level level = (Level)serializer.Deserialize(xmlReader);
-            return level;
+            return (Level)serializer.Deserialize(xmlReader);
         }
         /// <summary>
         /// Loads Resources/LevelWaves/Level{id}; e.g. id 3 reads LevelWaves/Level3.
